@@ -23,7 +23,8 @@ public static class Program
         {
             var manager = Object.FindObjectOfType<GameManager>();
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            bool isCard = words.Length == 2 && words[0] == "card" && int.TryParse(words[1], out int card) && card >= 0 && card < CardCount;
+            int card = -1;
+            bool isCard = words.Length == 2 && words[0] == "card" && int.TryParse(words[1], out card) && card >= 0 && card < CardCount;
             string command = isCard ? "card" : words.Length == 1 ? words[0] : "";
             if (manager._gameOverPanel.activeSelf && command != "restart")
             {
@@ -39,7 +40,7 @@ public static class Program
                     manager.SetGhostsTrackedStatusOFF();
                     break;
                 case "card":
-                    Show(Object.FindObjectOfType<ObjectPoolGenerator>()._FoundObjects[int.Parse(words[1])]);
+                    Show(Object.FindObjectOfType<ObjectPoolGenerator>()._FoundObjects[card]);
                     break;
                 case "pass":
                     manager.NextGhost();

@@ -30,11 +30,11 @@ public class ObjectData : MonoBehaviour
     public void SetSymbol()
     {
         //Randomise Action Point
-        int rand1 = Random.Range(0, _ActionPoints.Length);
+        int randPoint = Random.Range(0, _ActionPoints.Length);
 
         //SetSymbol
         
-        symb = Instantiate(OPG._SymbolPrefabs[_symbID], _ActionPoints[rand1], false);
+        symb = Instantiate(OPG._SymbolPrefabs[_symbID], _ActionPoints[randPoint], false);
         // Zero local rotation lines the symbol up with its chosen point.
         symb.transform.localRotation = Quaternion.Euler(Vector3.zero);
     }

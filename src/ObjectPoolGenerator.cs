@@ -51,21 +51,21 @@ public class ObjectPoolGenerator : MonoBehaviour
 
     private void CreateObjAndGoodGhost(int i)
     {
-        int rand1 = (Random.Range(0, _ObjectPrefabs.Length));
-        int rand2 = (Random.Range(0, _SymbolPrefabs.Length));
+        int randObject = (Random.Range(0, _ObjectPrefabs.Length));
+        int randSymbol = (Random.Range(0, _SymbolPrefabs.Length));
 
         //instanciate the object
-        GameObject obj = Instantiate(_ObjectPrefabs[rand1], _ImageTargets[i].transform, false);
+        GameObject obj = Instantiate(_ObjectPrefabs[randObject], _ImageTargets[i].transform, false);
 
         //Set Object data
-        obj.GetComponent<ObjectData>()._symbID = rand2;
+        obj.GetComponent<ObjectData>()._symbID = randSymbol;
         obj.GetComponent<ObjectData>().SetSymbol();
 
         _FoundObjects[i] = obj;
 
         //Set GhostData 
-        _GhostListData[i]._objectID = rand1;
-        _GhostListData[i]._symbID = rand2;
+        _GhostListData[i]._objectID = randObject;
+        _GhostListData[i]._symbID = randSymbol;
         // SetSymbol reads _symbID, so it must follow that assignment.
         _GhostListData[i].SetSymbol();
 
@@ -77,12 +77,12 @@ public class ObjectPoolGenerator : MonoBehaviour
 
     private void AddBadGhost(int i)
     {
-        int rand1 = (Random.Range(0, _ObjectPrefabs.Length));
-        int rand2 = (Random.Range(0, _SymbolPrefabs.Length));
+        int randObject = (Random.Range(0, _ObjectPrefabs.Length));
+        int randSymbol = (Random.Range(0, _SymbolPrefabs.Length));
 
         //Set GhostData 
-        _GhostListData[i]._objectID = rand1;
-        _GhostListData[i]._symbID = rand2;
+        _GhostListData[i]._objectID = randObject;
+        _GhostListData[i]._symbID = randSymbol;
         _GhostListData[i].SetSymbol();
 
         _GhostList[i] = _GhostListData[i].gameObject;

@@ -51,8 +51,8 @@ public class ObjectPoolGenerator : MonoBehaviour
 
     private void CreateObjAndGoodGhost(int i)
     {
-        int randObject = (Random.Range(0, _ObjectPrefabs.Length));
-        int randSymbol = (Random.Range(0, _SymbolPrefabs.Length));
+        int randObject = Random.Range(0, _ObjectPrefabs.Length);
+        int randSymbol = Random.Range(0, _SymbolPrefabs.Length);
 
         //instanciate the object
         GameObject obj = Instantiate(_ObjectPrefabs[randObject], _ImageTargets[i].transform, false);
@@ -77,8 +77,8 @@ public class ObjectPoolGenerator : MonoBehaviour
 
     private void AddBadGhost(int i)
     {
-        int randObject = (Random.Range(0, _ObjectPrefabs.Length));
-        int randSymbol = (Random.Range(0, _SymbolPrefabs.Length));
+        int randObject = Random.Range(0, _ObjectPrefabs.Length);
+        int randSymbol = Random.Range(0, _SymbolPrefabs.Length);
 
         //Set GhostData 
         _GhostListData[i]._objectID = randObject;
@@ -94,8 +94,6 @@ public class ObjectPoolGenerator : MonoBehaviour
     private int buildID(int objectID, int symbolID)
     {
         // Same packing as ObjectDetector: object 4 with symbol 7 gives 47.
-        int result = objectID * 10 + symbolID;
-
-        return result;
+        return objectID * 10 + symbolID;
     }
 }

@@ -77,7 +77,7 @@ public class GameTests
         Assert.NotEqual(start, halfway);
         Assert.Equal(waiting, _manager._ghosts[1].transform.position);
         _manager.SetGhostsTrackedStatusOFF();
-        Program.RunFrames(30);
+        Program.RunFrames(Program.FramesPerSecond);
         Assert.Equal(halfway, ghost.transform.position);
         Assert.False(ghost._dialogueBubble.activeSelf);
         ghost.SetPlayingModeON();
